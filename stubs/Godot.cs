@@ -249,8 +249,7 @@ namespace Godot
 		public void Frame()
 		{
 			// The nodes of this frame that are still in the tree
-			List<Node> all = Nodes().ToList();
-			IEnumerable<Node> nodes = all.Where(node => node.GetTree() == this);
+			IEnumerable<Node> nodes = Nodes().ToList().Where(node => node.GetTree() == this);
 			foreach (Node node in nodes)
 				node._PhysicsProcess(Delta);
 
