@@ -71,6 +71,8 @@ public partial class moleGame : Node2D
 	{
 		if (body is CharacterBody2D carBody)
 		{
+			// A hit ends the show; else its timer would hide the mole again and restart the jump countdown
+			appearTimer.Stop();
 			moleDissapear();
 			moleAnswer += sliderValues[1];
 			label.Text = moleAnswer.ToString();
