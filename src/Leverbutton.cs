@@ -17,9 +17,9 @@ public partial class Leverbutton : Area2D
 
 	private void _on_body_entered(Node2D body)
 	{
-		if (body is CharacterBody2d cBody2)
+		if (body is CharacterBody2d player)
 		{
-			cBody2.push(buttonPower, Convert.ToSingle(Rotation + (Math.PI / 2)));
+			player.push(buttonPower, Convert.ToSingle(Rotation + (Math.PI / 2)));
 			// Step to the next suffix, back to the first after the last
 			currentIndex = (currentIndex + 1) % typeCycle.Length;
 			label.Text = typeCycle[currentIndex];

@@ -13,11 +13,11 @@ public partial class moleConfirm : Area2D
 
     private void _on_body_entered(Node2D body)
 	{
-        if (body is CharacterBody2d cBody2)
+        if (body is CharacterBody2d player)
         {
             // Push angle is the button's rotation plus a quarter turn; buttonPower's sign picks
             // the side.
-            cBody2.push(buttonPower, Convert.ToSingle(Rotation + (Math.PI / 2)));
+            player.push(buttonPower, Convert.ToSingle(Rotation + (Math.PI / 2)));
             confirmMole.ConfirmMoleAnswer();
         }
     }
