@@ -69,7 +69,7 @@ public partial class moleGame : Node2D
 
 	private void OnBodyEntered(Node2D body)
 	{
-		if (body is CharacterBody2D carBody)
+		if (body is CharacterBody2D)
 		{
 			// A hit ends the show; else its timer would hide the mole again and restart the jump countdown
 			appearTimer.Stop();
