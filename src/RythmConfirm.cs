@@ -11,7 +11,7 @@ public partial class RythmConfirm : Node2D
 		if (player != null) // Make sure it works by checking that the dtection was succesful
 		{
 			// Pushes the player back along the zone's facing, using rotation plus a quarter turn.
-			player.push(-800, (float)Convert.ToDouble(Rotation + (Math.PI/2))); // Generate a force where the detection zone is
+			player.push(-800, (float)(Rotation + (Math.PI/2))); // Generate a force where the detection zone is
 			// Gives the quiz the letter the ball was over at the moment of contact; Quiz picks it
 			// up on its next frame.
 			Quiz.userAnswer[0] = RythmBall.selectedValue; // Answer to what the player thought was the correct answer
